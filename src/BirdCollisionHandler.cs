@@ -166,7 +166,7 @@ public class BirdCollisionHandler : MonoBehaviour
 
         // Normal mode sets player death and marathon mode finishes the marathon. Progress is saved
         // in both cases.
-        if (Singleton<GameMaster>.Instance.GAMEMODE == GameMaster.GameMode.NORMAL)
+        if (Singleton<GameMaster>.Instance.GAMEMODE == GameMaster.GameMode.LEVELS)
         {
             Singleton<GameMaster>.Instance.SetPlayerState(GameMaster.PlayerState.DEATH);
         }

@@ -45,7 +45,7 @@ public class FinishCollisionHandler : MonoBehaviour {
 
 				if(myColor == _COLOR.P_ANYCOLOR || GameController.Bird.GetComponent<BirdScript>().myColor.ToString().Equals(myColor.ToString()))
 				{
-					if(GameMaster.Instance.GAMEMODE == GameMaster.GameMode.STORY)
+					if(GameMaster.Instance.GAMEMODE == GameMaster.GameMode.LEVELS)
 						GameMaster.Instance.SetGameState(GameMaster.GameState.FINISH_LEVEL);
 					else if(GameMaster.Instance.GAMEMODE == GameMaster.GameMode.MARATHON)
 						GameMaster.Instance.SetGameState(GameMaster.GameState.NEXT_MARATHON);
@@ -84,7 +84,7 @@ public class FinishCollisionHandler : MonoBehaviour {
 	/// </summary>
 	void LostLevel(string message)
 	{
-		if(GameMaster.Instance.GAMEMODE == GameMaster.GameMode.STORY)
+		if(GameMaster.Instance.GAMEMODE == GameMaster.GameMode.LEVELS)
 		{
 			GUIManager.Instance.levelFailInfo.text = message;  
 			GameMaster.Instance.SetPlayerState(GameMaster.PlayerState.DEATH); 

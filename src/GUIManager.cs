@@ -647,7 +647,7 @@ public class GUIManager : Singleton<GUIManager> {
     }
     public void OnStage2MarathonClicked ()
     {
-        if (GameMaster.Instance.stageManager.gameDifficulty == StageManager.Difficulty.NORMAL)
+        if (GameMaster.Instance.stageManager.gameDifficulty == StageManager.GAME_DIFFICULTY.NORMAL)
         {
             GameMaster.Instance.stageManager.CurrentMarathonStage = 2;
             GameMaster.Instance.SetGUIState (GameMaster.GUIState.STARTGAME);
@@ -660,7 +660,7 @@ public class GUIManager : Singleton<GUIManager> {
     }
     public void OnStage3MarathonClicked ()
     {
-        if (GameMaster.Instance.stageManager.gameDifficulty == StageManager.Difficulty.NORMAL)
+        if (GameMaster.Instance.stageManager.gameDifficulty == StageManager.GAME_DIFFICULTY.NORMAL)
         {
             GameMaster.Instance.stageManager.CurrentMarathonStage = 3;
             GameMaster.Instance.SetGUIState (GameMaster.GUIState.STARTGAME);

@@ -159,7 +159,7 @@ public class RocketController : MonoBehaviour
 
 		// Recentring runs in every state, but velocity is set only while alive; otherwise the
 		// rocket is held still.
-		if (Singleton<GameMaster>.Instance.playerState == GameMaster.PlayerState.ALIVE)
+		if (Singleton<GameMaster>.Instance.playerState == GameMaster.PlayerState.FLYING)
 		{
 			// Vector for the local direction of the space ship.
 			Vector3 locForward = new Vector3 (steerValue, rocketThrust, 0);
