@@ -556,7 +556,7 @@ public class GUIManager : Singleton<GUIManager> {
     public void OnResumeClicked ()
     {
         Time.timeScale = 1f;
-        if (GameMaster.Instance.guiState == GameMaster.GUIState.PAUSE)
+        if (GameMaster.Instance.guiState != GameMaster.GUIState.PAUSE)
         {
             HideAllAndShow (RetryPanel);
             ShowPanel (InfoPanel);
@@ -780,7 +780,7 @@ public class GUIUtils {
         Singleton<GUIManager>.Instance.candiesCollectedLabel.text = GameMaster.Instance.CandyCount + string.Empty;
 
         // total attempts
-        Singleton<GUIManager>.Instance.attemptsSoonLabel.text = GameMaster.Instance.CandyCount + string.Empty;
+        Singleton<GUIManager>.Instance.attemptsSoonLabel.text = KUtils.GetTotalAttemptsOnCurrentLevel () + string.Empty;
 
         // level
         Singleton<GUIManager>.Instance.levelLabel.text = "Level " + GameMaster.Instance.CurrentLevel + " cleared !";

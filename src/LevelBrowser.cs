@@ -25,6 +25,7 @@ public class LevelBrowser : MonoBehaviour {
             }
 
         }
+        Singleton<GameMaster>.Instance.stageManager.InitLevelsUI ();
     }
     private void DisableAllStageGRID()
     {

@@ -22,7 +22,7 @@ public class LevelInfo : MonoBehaviour {
         Debug.Log ("CurrentLevel: " + LevelIndex);
         if (Singleton<GUIManager>.Instance.livesManager.Lives > 0)
         {
-            if (GameMaster.Instance.stageManager.IsUnlocked (LevelIndex))
+            if (!GameMaster.Instance.stageManager.IsUnlocked (LevelIndex))
             {
                 Debug.Log ("Level " + LevelIndex + " is locked");
             }
