@@ -90,7 +90,7 @@ static class SceneLevels
         crash.RocketCrash = bird.AddComponent<AudioSource> ();
         crash.CandyCollected = bird.AddComponent<AudioSource> ();
         crash.HazardSound = bird.AddComponent<AudioSource> ();
-        GameObject laser = Make ("EntryLaser", bird.transform, 0, 0.3f);
+        GameObject laser = Make ("EntryLaser", bird.transform, 0, 0.2f);
         laser.layer = Scene.EntryLaserLayer;
         Box (laser, 0.2f, 0.2f, true, "EntryLaser");
 

@@ -43,7 +43,7 @@ public static class Program
             return null;
         }
         string what = words.Length > 1 ? words[1] : string.Empty;
-        int frames = words.Length > 2 ? int.Parse (words[2]) : 1;
+        int frames = words.Length > 2 && int.TryParse (words[2], out int n) ? n : 1;
         switch (words[0])
         {
             case "click":

@@ -149,6 +149,7 @@ public static class Scene
 
         Transform prefabs = Make ("Prefabs").transform;
         prefabs.gameObject.SetActive (false);
+        UnityEngine.Object.DontDestroyOnLoad (prefabs.gameObject);
         gui.bounceTexture = Make ("Cherry", prefabs);
         RequestAcceptInfoUI accept = Make<RequestAcceptInfoUI> ("LifeReceived", prefabs);
         accept.InfoLabel = Make<UILabel> ("InfoLabel", accept.transform);

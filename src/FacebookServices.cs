@@ -14,7 +14,7 @@ public class FacebookServices : MonoBehaviour
     public const string LifeSent = "life_sent";
     public const string LifeAsked = "life_asked";
     public const string Invite = "invite";
-    public const string GameLink = "https://play.google.com/store/apps/details?id=com.jaldebex.candygliders";
+    public const string GameLink = "market://details?id=com.jaldebex.candygliders";
 
     private SPFacebook FB
     {
@@ -117,17 +117,17 @@ public class FacebookServices : MonoBehaviour
 
     public void InviteFBFriends ()
     {
-        Send ("Come and fly with me in Candy Gliders!", Invite, null);
+        Send ("Come and fly the rocket-glider with me!", Invite, null);
     }
 
     public void ShareCurrentLevelScoreToFB ()
     {
-        Share ("I scored " + Singleton<GUIManager>.Instance.scoreWonLabel.text + " on level " + GameMaster.Instance.CurrentLevel + " of Candy Gliders!");
+        Share ("I scored " + Singleton<GUIManager>.Instance.scoreWonLabel.text + " on level " + GameMaster.Instance.CurrentLevel + " of the rocket-glider game!");
     }
 
     public void ShareMyGame ()
     {
-        Share ("Candy Gliders: steer the rocket-glider up, collect the candies, dodge the aliens!");
+        Share ("Steer the rocket-glider up, collect the candies, dodge the aliens!");
     }
 
     void Send (string message, string data, string[] to)
@@ -142,7 +142,7 @@ public class FacebookServices : MonoBehaviour
     {
         if (LoggedIn ())
         {
-            FB.Share ("Candy Gliders", text, GameLink);
+            FB.Share ("Rocket glider", text, GameLink);
         }
     }
 

@@ -59,7 +59,7 @@ public class GPGServices : Singleton<GPGServices>
 
     /// <summary>
     /// Replaces the progress with the saved game's and keeps it in the prefs; marks the first load
-    /// after a (re)install as done. Without a saved game nothing changes.
+    /// after a (re)install as done. Without a saved game only that mark is set.
     /// </summary>
     public void LoadFromCloud ()
     {
@@ -80,6 +80,11 @@ public class GPGServices : Singleton<GPGServices>
     void OnCloudRead (SavedGameRequestStatus status, byte[] data)
     {
         LevelsData saved = status == SavedGameRequestStatus.Success ? StageManager.Deserialize (Encoding.UTF8.GetString (data)) : null;
+        if (status == SavedGameRequestStatus.Success && data.Length == 0)
+        {
+            // No saved game yet: later saves are this install's own, so none is loaded over the prefs.
+            PlayerPrefs.SetInt ("dr_firstLoadGPG", 1);
+        }
         if (saved == null || saved.levels == null)
         {
             return;

@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>Starts the game as the example does, on a prefs file of its own, and drives it by commands.</summary>
 public static class Play
 {
-    public static string Prefs = Path.Combine (Path.GetTempPath (), "rocket-tests.prefs");
+    public static string Prefs = Path.Combine (Path.GetTempPath (), "rocket-tests-" + System.Environment.ProcessId + ".prefs");
 
     public static void Start (bool fresh = true, StageManager.GAME_DIFFICULTY difficulty = StageManager.GAME_DIFFICULTY.EASY)
     {

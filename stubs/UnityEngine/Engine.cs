@@ -91,11 +91,15 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears the loop, time and input, for a new start.</summary>
         public static void Reset ()
         {
-            foreach (GameObject go in Objects ())
+            // What an OnDisable or OnDestroy makes while the others go is destroyed in the next round.
+            for (int round = 0; round < 5 && objects.Count > 0; round++)
             {
-                if (!go.destroyed && go.transform.parent == null)
+                foreach (GameObject go in Objects ())
                 {
-                    DestroyNow (go);
+                    if (!go.destroyed && go.transform.parent == null)
+                    {
+                        DestroyNow (go);
+                    }
                 }
             }
             objects.Clear ();
