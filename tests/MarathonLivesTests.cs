@@ -8,6 +8,8 @@ public class MarathonLivesTests
     static GameMaster M => GameMaster.Instance;
     static GUIManager G => GUIManager.Instance;
     static Transform Level => M.MyGameController.AllLevels[M.CurrentLevel].transform;
+    static bool Marker => Level.Find ("Finish").Find ("Quad").GetComponent<Renderer> ().enabled;
+    static RocketController R => GameController.rocketController;
 
     static string Marathon (int unlocked, StageManager.GAME_DIFFICULTY d = 0)
     {
@@ -35,17 +37,17 @@ public class MarathonLivesTests
         Marathon (15);
         string s = Play.Do ("click Stage1", "click OK", "wait 1");
         Assert.Contains ("heightLabelInGame: " + M.birdDistance + " m", s);
-        Assert.True (M.birdDistance > 40 && M.CurrentLevel <= 20 && !Level.Find ("Finish").Find ("Quad").GetComponent<Renderer> ().enabled);
+        Assert.True (M.birdDistance > 40 && M.CurrentLevel <= 20 && !Marker);
         Hit ("Finish");
-        Assert.True (GameController.Bird.transform.position.y < -6.5 && !Level.Find ("Finish").Find ("Quad").GetComponent<Renderer> ().enabled);
-        Assert.Equal (0.52f, GameController.rocketController.rocketThrust, 3);
+        Assert.True (GameController.Bird.transform.position.y < -6.5 && !Marker);
+        Assert.Equal (0.52f, R.rocketThrust, 3);
         while (!Level.GetComponentsInChildren<Transform> ().Any (t => t.tag == "Death"))
         {
             Hit ("Finish");
         }
         Hit ("Death");
-        Assert.Null (Program.Shown ("MarathonPanel"));
-        s = Play.Do ("wait 2");
+        Assert.DoesNotContain ("MarathonPanel", Play.Do ("wait 1.6"));
+        s = Play.Do ("wait 0.5");
         Assert.Contains ("[MarathonPanel] heightLabel: " + G.heightLabel.text, s);
         Assert.Matches ("^[1-9][0-9]+ m$", G.heightLabel.text);
         Assert.Contains ("[HUDPanel]", Play.Do ("click Retry", "wait 0.2", "click OK"));
@@ -63,10 +65,10 @@ public class MarathonLivesTests
         Play.Do ("click Stage3", "click OK");
         Assert.InRange (M.CurrentLevel, 41, 60);
         Hit ("Finish");
-        Assert.Equal (0.51f, GameController.rocketController.rocketThrust, 3);
-        GameController.rocketController.rocketThrust = 1.195f;
+        Assert.Equal (0.51f, R.rocketThrust, 3);
+        R.rocketThrust = 1.195f;
         Hit ("Finish");
-        Assert.Equal (1.2f, GameController.rocketController.rocketThrust, 3);
+        Assert.Equal (1.2f, R.rocketThrust, 3);
     }
 
     [Fact]
@@ -95,6 +97,7 @@ public class MarathonLivesTests
         Advertisement.NextResult = ShowResult.Skipped;
         Assert.Matches ("(?s)Skipped video.*lives 0", Play.Do ("click OK", "click Video"));
         Assert.Matches ("(?s)(?=.*All lives back !!).*RetryButton_LostPnl.*lives 5, gems 0", Play.Do ("click OK", "notification", "click Refill"));
+        G.livesManager.ConsumeLife ();
         G.livesManager.ConsumeLife ();
         Advertisement.NextResult = ShowResult.Finished;
         Assert.Contains ("Earned 5 Lives...", Play.Do ("click OK", "click GetLives", "click Video"));
