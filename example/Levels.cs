@@ -65,7 +65,7 @@ static class SceneLevels
         camera.AddComponent<MCameraChildren> ().candyTextureGO = Make ("CandyIcon", camera.transform, -3f, 8f);
 
         GameObject bird = Make ("bird", null, 0, -7.5f);
-        Box (bird, 0.8f, 0.8f, false, "Rocket");
+        Box (bird, 0f, 0f, false, "Rocket").radius = 0.4f;
         bird.AddComponent<Rigidbody> ().useGravity = false;
         BirdScript birdScript = bird.AddComponent<BirdScript> ();
         birdScript.myColor = BirdScript._COLOR.P_NONE;

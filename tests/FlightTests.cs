@@ -54,7 +54,7 @@ public class FlightTests
         float o = sky.GetTextureOffset ("_MainTex").y;
         Play.Do ("hold left 100");
         Assert.InRange (Rc.steerValue, -1f, -0.95f);
-        Assert.InRange (B.eulerAngles.z, 28f, 30f);
+        Assert.InRange (B.rotation.eulerAngles.z, 28f, 30f);
         Assert.InRange (B.position.x, -3.65f, -3.5f);
         Assert.True (sky.GetTextureOffset ("_MainTex").y > o);
         Engine.Step (35);

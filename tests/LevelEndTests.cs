@@ -152,6 +152,6 @@ public class LevelEndTests
         Play.FlyLevel (3);
         Transform blade = GameObject.Find ("Blade").transform;
         Play.Do ("wait 1");
-        Assert.InRange (blade.eulerAngles.z, 260f, 275f);
+        Assert.InRange (blade.rotation.eulerAngles.z, 260f, 275f);
     }
 }

@@ -8,7 +8,7 @@ public class MarathonLivesTests
     static GameMaster M => GameMaster.Instance;
     static GUIManager G => GUIManager.Instance;
     static Transform Level => M.MyGameController.AllLevels[M.CurrentLevel].transform;
-    static bool Marker => Level.Find ("Finish").Find ("Quad").GetComponent<Renderer> ().enabled;
+    static bool Marker => Level.FindChild ("Finish").FindChild ("Quad").GetComponent<Renderer> ().enabled;
     static RocketController R => GameController.rocketController;
 
     static string Marathon (int unlocked, StageManager.GAME_DIFFICULTY d = 0)
@@ -26,7 +26,7 @@ public class MarathonLivesTests
     static void Hit (string what)
     {
         Level.GetComponent<LevelProperties> ().CandyCountNeeded = 0;
-        Level.Find ("Finish").GetComponent<FinishCollisionHandler> ().myColor = FinishCollisionHandler._COLOR.P_ANYCOLOR;
+        Level.FindChild ("Finish").GetComponent<FinishCollisionHandler> ().myColor = FinishCollisionHandler._COLOR.P_ANYCOLOR;
         GameController.Bird.transform.position = Level.GetComponentsInChildren<Transform> ().First (t => t.name == what || t.tag == what).position;
         Engine.Step (10);
     }

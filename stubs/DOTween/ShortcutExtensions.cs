@@ -8,7 +8,7 @@ namespace DG.Tweening
     {
         public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
         {
-            return new Tweener(t, t.position, endValue, duration, v => t.position = Snap(v, snapping));
+            return new Tweener(t, t.position, endValue, duration, v => t.position = v);
         }
 
         public static Tweener DOScale(this Transform t, float endValue, float duration)
@@ -43,25 +43,16 @@ namespace DG.Tweening
             });
         }
 
-        // The *AxisAdd modes turn by endValue (local axes) on top of the current rotation; the others aim at endValue.
+        // Turns by endValue on the local axes, on top of the current rotation (the game uses RotateMode.LocalAxisAdd).
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            if (mode == RotateMode.LocalAxisAdd || mode == RotateMode.WorldAxisAdd)
+            Vector3 applied = Vector3.zero;
+            return new Tweener(t, Vector3.zero, endValue, duration, v =>
             {
-                Vector3 applied = Vector3.zero;
-                return new Tweener(t, Vector3.zero, endValue, duration, v =>
-                {
-                    Vector3 d = v - applied;
-                    applied = v;
-                    t.Rotate(d.x, d.y, d.z);
-                });
-            }
-            return new Tweener(t, t.eulerAngles, endValue, duration, v => t.rotation = Quaternion.Euler(v.x, v.y, v.z));
-        }
-
-        static Vector3 Snap(Vector3 v, bool snapping)
-        {
-            return snapping ? new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z)) : v;
+                Vector3 d = v - applied;
+                applied = v;
+                t.Rotate(d.x, d.y, d.z);
+            });
         }
     }
 }

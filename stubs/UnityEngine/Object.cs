@@ -93,10 +93,6 @@ namespace UnityEngine
         public int layer;
         public Transform transform { get; private set; }
 
-        public GameObject () : this ("New Game Object")
-        {
-        }
-
         public GameObject (string name)
         {
             this.name = name;
@@ -137,11 +133,6 @@ namespace UnityEngine
                 }
             }
             return default (T);
-        }
-
-        public Component GetComponent (Type type)
-        {
-            return components.Find (c => type.IsInstanceOfType (c) && !c.destroyed);
         }
 
         public T AddComponent<T> () where T : Component
@@ -270,16 +261,6 @@ namespace UnityEngine
             return Engine.StartCoroutine (this, routine);
         }
 
-        public void StopAllCoroutines ()
-        {
-            Engine.StopCoroutines (this);
-        }
-
-        public void Invoke (string methodName, float time)
-        {
-            Engine.AddInvoke (this, methodName, time, -1f);
-        }
-
         public void InvokeRepeating (string methodName, float time, float repeatRate)
         {
             Engine.AddInvoke (this, methodName, time, repeatRate);
@@ -288,11 +269,6 @@ namespace UnityEngine
         public void CancelInvoke ()
         {
             Engine.CancelInvokes (this);
-        }
-
-        public static void print (object message)
-        {
-            Debug.Log (message);
         }
     }
 
@@ -394,12 +370,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler (value); }
-        }
-
         public Vector3 up
         {
             get { return Turn (Vector3.up, rotation.eulerAngles.z); }
@@ -418,11 +388,6 @@ namespace UnityEngine
         public Transform FindChild (string childName)
         {
             return children.Find (c => c.name == childName);
-        }
-
-        public Transform Find (string childName)
-        {
-            return FindChild (childName);
         }
 
         public void Rotate (float xAngle, float yAngle, float zAngle)

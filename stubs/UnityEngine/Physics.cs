@@ -32,10 +32,14 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A box of the given size around the object's position, scaled and turned with it.</summary>
+    /// <summary>
+    /// A box of the given size around the object's position, scaled and turned with it; with a radius, a
+    /// ball, which turning does not change (kept as its square).
+    /// </summary>
     public class Collider : Component
     {
         public Vector3 size = Vector3.one;
+        public float radius;
         public bool isTrigger;
         public bool enabled = true;
 
@@ -63,6 +67,10 @@ namespace UnityEngine
             float sin = Math.Abs ((float)Math.Sin (r));
             float hx = (Math.Abs (s.x) * cos + Math.Abs (s.y) * sin) / 2f;
             float hy = (Math.Abs (s.x) * sin + Math.Abs (s.y) * cos) / 2f;
+            if (radius > 0f)
+            {
+                hx = hy = radius * Math.Abs (transform.lossyScale.x);
+            }
             Vector3 c = transform.position;
             return new Box { minX = c.x - hx, maxX = c.x + hx, minY = c.y - hy, maxY = c.y + hy };
         }

@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static int frameCount { get; private set; }
 
         public static float fixedDeltaTime
         {
@@ -27,7 +26,6 @@ namespace UnityEngine
             unscaledDeltaTime = Engine.FixedStep;
             time += deltaTime;
             realtimeSinceStartup += unscaledDeltaTime;
-            frameCount++;
             Input.BeginFrame ();
         }
 
@@ -35,7 +33,6 @@ namespace UnityEngine
         {
             timeScale = 1f;
             time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
-            frameCount = 0;
         }
     }
 
@@ -139,16 +136,8 @@ namespace UnityEngine
 
         public static void SetInt (string key, int value) { Set (key, value.ToString ()); }
 
-        public static float GetFloat (string key, float defaultValue = 0f)
-        {
-            string value = Get (key);
-            return value == null ? defaultValue : float.Parse (value, System.Globalization.CultureInfo.InvariantCulture);
-        }
-
-        public static void SetFloat (string key, float value) { Set (key, value.ToString (System.Globalization.CultureInfo.InvariantCulture)); }
         public static string GetString (string key, string defaultValue = "") { return Get (key) ?? defaultValue; }
         public static void SetString (string key, string value) { Set (key, value); }
-        public static bool HasKey (string key) { return Values.ContainsKey (key); }
 
         public static void DeleteKey (string key)
         {
@@ -198,11 +187,6 @@ namespace UnityEngine
         public static bool HasQuit
         {
             get { return quit; }
-        }
-
-        public static string persistentDataPath
-        {
-            get { return System.IO.Path.GetDirectoryName (System.IO.Path.GetFullPath (PlayerPrefs.Path)); }
         }
 
         public static void LoadLevel (string name)
@@ -307,12 +291,10 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public bool isPlaying { get; private set; }
-        public int timesPlayed;
 
         public void Play ()
         {
             isPlaying = true;
-            timesPlayed++;
         }
 
         public void Stop ()

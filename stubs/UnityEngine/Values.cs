@@ -59,12 +59,6 @@ namespace UnityEngine
             return new Vector3 (a.x * b.x, a.y * b.y, a.z * b.z);
         }
 
-        public static Vector3 Lerp (Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01 (t);
-            return a + (b - a) * t;
-        }
-
         public override bool Equals (object other)
         {
             return other is Vector3 && this == (Vector3)other;
@@ -129,7 +123,6 @@ namespace UnityEngine
         }
 
         public static Color white { get { return new Color (1, 1, 1); } }
-        public static Color black { get { return new Color (0, 0, 0); } }
         public static Color red { get { return new Color (1, 0, 0); } }
         public static Color green { get { return new Color (0, 1, 0); } }
         public static Color yellow { get { return new Color (1, 0.92f, 0.016f); } }
@@ -162,10 +155,6 @@ namespace UnityEngine
         public static int Clamp (int value, int min, int max) { return value < min ? min : value > max ? max : value; }
         public static float Clamp01 (float value) { return Clamp (value, 0f, 1f); }
         public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01 (t); }
-        public static float Abs (float f) { return Math.Abs (f); }
-        public static float Min (float a, float b) { return Math.Min (a, b); }
-        public static float Max (float a, float b) { return Math.Max (a, b); }
-        public static float Sin (float f) { return (float)Math.Sin (f); }
         public static float Cos (float f) { return (float)Math.Cos (f); }
         public static int CeilToInt (float f) { return (int)Math.Ceiling (f - 1e-4f); }
         public static int RoundToInt (float f) { return (int)Math.Round (f); }
@@ -173,12 +162,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random generator = new System.Random ();
-
-        public static void InitState (int seed)
-        {
-            generator = new System.Random (seed);
-        }
+        static readonly System.Random generator = new System.Random ();
 
         /// <summary>The upper bound is left out.</summary>
         public static int Range (int min, int max)
