@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using GooglePlayGames.BasicApi;
@@ -45,12 +46,11 @@ namespace GooglePlayGames.BasicApi.SavedGame
     {
         public string Filename;
         public byte[] CoverImage;
-        public DateTime LastModified;
     }
 
     /// <summary>
-    /// Saved games (open by name, write, read) kept in one file so that a later start finds them:
-    /// a line per game, "name TAB data TAB cover TAB ticks", the bytes in base64.
+    /// Saved games (open by name, write, read) kept in one file, JSON of name to bytes, so that a later
+    /// start finds them.
     /// </summary>
     public class SavedGameClient
     {
@@ -74,12 +74,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
         public void Open(string filename, Action<SavedGameRequestStatus, SavedGameMetadata> callback)
         {
             SavedGameRequestStatus status = Check(filename);
-            SavedGameMetadata game = null;
-            if (status == SavedGameRequestStatus.Success)
-            {
-                game = Load().TryGetValue(filename, out var found) ? found.Item1 : new SavedGameMetadata { Filename = filename };
-            }
-            callback(status, game);
+            callback(status, status == SavedGameRequestStatus.Success ? new SavedGameMetadata { Filename = filename } : null);
         }
 
         public void Write(SavedGameMetadata game, byte[] data, byte[] coverImage, Action<SavedGameRequestStatus, SavedGameMetadata> callback)
@@ -87,12 +82,10 @@ namespace GooglePlayGames.BasicApi.SavedGame
             SavedGameRequestStatus status = Check(game?.Filename);
             if (status == SavedGameRequestStatus.Success)
             {
-                var all = Load();
+                Dictionary<string, byte[]> all = Load();
                 game.CoverImage = coverImage;
-                game.LastModified = DateTime.Now;
-                all[game.Filename] = Tuple.Create(game, data ?? new byte[0]);
-                File.WriteAllLines(FilePath, all.Values.Select(g => string.Join("\t", g.Item1.Filename, Convert.ToBase64String(g.Item2),
-                    Convert.ToBase64String(g.Item1.CoverImage ?? new byte[0]), g.Item1.LastModified.Ticks)));
+                all[game.Filename] = data ?? new byte[0];
+                File.WriteAllText(FilePath, JsonSerializer.Serialize(all));
             }
             callback?.Invoke(status, game);
         }
@@ -103,10 +96,10 @@ namespace GooglePlayGames.BasicApi.SavedGame
         public void Read(SavedGameMetadata game, Action<SavedGameRequestStatus, byte[]> callback)
         {
             SavedGameRequestStatus status = Check(game?.Filename);
-            byte[] data = new byte[0];
-            if (status == SavedGameRequestStatus.Success && Load().TryGetValue(game.Filename, out var found))
+            byte[] data;
+            if (status != SavedGameRequestStatus.Success || !Load().TryGetValue(game.Filename, out data))
             {
-                data = found.Item2;
+                data = new byte[0];
             }
             callback(status, data);
         }
@@ -125,19 +118,9 @@ namespace GooglePlayGames.BasicApi.SavedGame
             return SavedGameRequestStatus.Success;
         }
 
-        private static Dictionary<string, Tuple<SavedGameMetadata, byte[]>> Load()
+        private static Dictionary<string, byte[]> Load()
         {
-            var all = new Dictionary<string, Tuple<SavedGameMetadata, byte[]>>();
-            if (File.Exists(FilePath))
-            {
-                foreach (string[] f in File.ReadAllLines(FilePath).Select(l => l.Split('\t')).Where(f => f.Length == 4))
-                {
-                    byte[] cover = Convert.FromBase64String(f[2]);
-                    var game = new SavedGameMetadata { Filename = f[0], CoverImage = cover.Length > 0 ? cover : null, LastModified = new DateTime(long.Parse(f[3])) };
-                    all[f[0]] = Tuple.Create(game, Convert.FromBase64String(f[1]));
-                }
-            }
-            return all;
+            return File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, byte[]>>(File.ReadAllText(FilePath)) : new Dictionary<string, byte[]>();
         }
     }
 }

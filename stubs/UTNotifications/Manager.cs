@@ -1,6 +1,7 @@
 // Stand-in for the UTNotifications add-on (device notifications): only what the game calls, plus a click hook.
 using System;
 using System.Collections.Generic;
+using System.Text.Json;
 using UnityEngine;
 
 namespace UTNotifications
@@ -10,13 +11,14 @@ namespace UTNotifications
         public string title;
         public string text;
         public int id;
-        public IDictionary<string, string> userData;
+        public Dictionary<string, string> userData;
     }
 
     public class Manager : MonoBehaviour
     {
         // The device keeps scheduled notifications across starts; a reinstall (prefs deleted) drops them.
         const string Key = "UTNotifications.scheduled";
+        static readonly JsonSerializerOptions Options = new JsonSerializerOptions { IncludeFields = true };
 
         static Manager instance;
 
@@ -49,54 +51,32 @@ namespace UTNotifications
             return true;
         }
 
-        // One line a notification: id, trigger, interval, title, text, then key=value pairs, tab separated and escaped.
+        // Kept as JSON; scheduling an id again replaces it.
         public void ScheduleNotificationRepeating(int triggerInSeconds, int intervalSeconds, string title, string text, int id,
             IDictionary<string, string> userData = null, string notificationProfile = null, int badgeNumber = -1)
         {
-            List<string> fields = new List<string> { id.ToString(), triggerInSeconds.ToString(), intervalSeconds.ToString(), title, text };
-            if (userData != null)
-            {
-                foreach (KeyValuePair<string, string> pair in userData)
-                {
-                    fields.Add(Uri.EscapeDataString(pair.Key) + "=" + Uri.EscapeDataString(pair.Value ?? ""));
-                }
-            }
-            List<string> lines = Stored();
-            lines.RemoveAll(l => l.Split('\t')[0] == id.ToString());
-            lines.Add(string.Join("\t", fields.ConvertAll(f => Uri.EscapeDataString(f ?? ""))));
-            PlayerPrefs.SetString(Key, string.Join("\n", lines));
-            PlayerPrefs.Save();
+            List<ReceivedNotification> all = Stored();
+            all.RemoveAll(n => n.id == id);
+            all.Add(new ReceivedNotification { id = id, title = title, text = text, userData = new Dictionary<string, string>(userData ?? new Dictionary<string, string>()) });
+            PlayerPrefs.SetString(Key, JsonSerializer.Serialize(all, Options));
         }
 
         // Hook for the host: the user taps the first scheduled notification. False when none is scheduled.
         public bool ClickFirstScheduled()
         {
-            List<string> lines = Stored();
-            if (lines.Count == 0)
+            List<ReceivedNotification> all = Stored();
+            if (all.Count == 0)
             {
                 return false;
             }
-            string[] f = Array.ConvertAll(lines[0].Split('\t'), Uri.UnescapeDataString);
-            ReceivedNotification n = new ReceivedNotification
-            {
-                id = int.Parse(f[0]),
-                title = f[3],
-                text = f[4],
-                userData = new Dictionary<string, string>()
-            };
-            for (int i = 5; i < f.Length; i++)
-            {
-                string[] kv = f[i].Split('=');
-                n.userData[Uri.UnescapeDataString(kv[0])] = Uri.UnescapeDataString(kv[1]);
-            }
-            OnNotificationClicked?.Invoke(n);
+            OnNotificationClicked?.Invoke(all[0]);
             return true;
         }
 
-        static List<string> Stored()
+        static List<ReceivedNotification> Stored()
         {
-            string all = PlayerPrefs.GetString(Key, "");
-            return all.Length == 0 ? new List<string>() : new List<string>(all.Split('\n'));
+            string json = PlayerPrefs.GetString(Key, "");
+            return json.Length == 0 ? new List<ReceivedNotification>() : JsonSerializer.Deserialize<List<ReceivedNotification>>(json, Options);
         }
     }
 }
