@@ -364,10 +364,8 @@ namespace UnityEngine
             StopCoroutines (mb);
         }
 
-        internal static Object Instantiate (Object original)
+        internal static GameObject Instantiate (GameObject source)
         {
-            Component part = original as Component;
-            GameObject source = part != null ? part.gameObject : (GameObject)original;
             Dictionary<Object, Object> map = new Dictionary<Object, Object> ();
             building++;
             GameObject copy = Clone (source, map);
@@ -381,7 +379,7 @@ namespace UnityEngine
             copy.name = source.name + "(Clone)";
             building--;
             Sync (copy);
-            return part != null ? map[part] : copy;
+            return copy;
         }
 
         static GameObject Clone (GameObject source, Dictionary<Object, Object> map)
@@ -491,10 +489,6 @@ namespace UnityEngine
             {
                 if (Time.time >= r.at && invokes.Contains (r))
                 {
-                    if (r.rate < 0f)
-                    {
-                        invokes.Remove (r);
-                    }
                     r.at += r.rate;
                     Call (r.owner, r.method);
                 }

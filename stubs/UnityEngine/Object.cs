@@ -23,14 +23,10 @@ namespace UnityEngine
             Engine.Destroy (obj, t);
         }
 
+        /// <summary>The game clones whole objects (prefabs), never a lone component.</summary>
         public static T Instantiate<T> (T original) where T : Object
         {
-            return (T)Engine.Instantiate (original);
-        }
-
-        public static Object Instantiate (Object original)
-        {
-            return Engine.Instantiate (original);
+            return (T)(Object)Engine.Instantiate ((GameObject)(Object)original);
         }
 
         public static void DontDestroyOnLoad (Object target)
