@@ -12,12 +12,13 @@ static class SceneLevels
     // One character a cell, nine cells a row (x -4 … 4), the top row furthest up. G R Y O P candies,
     // lower case striped; [ ] bounce walls pushing right / left; H hazard; B D bombs pushing right / left;
     // X sharp object; M moving and T turning sharp object; A alien boss; N banana; C candy help;
-    // L entry laser; F finish gate; V ammo catcher (below the start). A star is a candy of the level's colour.
+    // L entry laser; F finish gate; V ammo catcher (below the start). A star is a candy of the level's colour,
+    // a tilde a striped candy of the colour after it.
     static readonly string[] Plain = { "....F....", ".........", "..R.G....", ".........", "....G..Y.", ".........", "..o.G....", "....C...." };
     static readonly string[] Walls = { "....F....", ".........", "[...G...]", ".........", "[...G...]", "..M......", "[...G...]", "........." };
-    static readonly string[] Hazards = { "....F....", ".........", "...HG.X..", ".........", ".T..G....", "..B......", "...DG.H..", "........." };
+    static readonly string[] Hazards = { "....F....", ".........", "...HG.X..", ".........", ".T..G....", "..B......", "...HG.D..", "........." };
     static readonly string[] Boss = { "....F....", ".........", "......A..", ".........", "....N....", "....N....", "....N....", "....N....", "....N....", "....N....", "....N....", "....G....", "....G....", "....G....", "V........" };
-    static readonly string[] Laser = { "....F....", ".........", "[...*...]", ".........", "....*..M.", ".........", "....*....", "LLLLLLLLL", "........." };
+    static readonly string[] Laser = { "....F....", "..~......", "[...*...]", ".........", "....*..M.", ".........", "....*....", "LLLLLLLLL", "........." };
 
     static readonly CandyTags._COLOR[] LaserColors = { CandyTags._COLOR.P_GREEN, CandyTags._COLOR.P_RED, CandyTags._COLOR.P_YELLOW, CandyTags._COLOR.P_ORANGE, CandyTags._COLOR.P_PURPLE };
 
@@ -115,7 +116,7 @@ static class SceneLevels
         LevelProperties properties = root.AddComponent<LevelProperties> ();
         properties.CandyColorToBeCollected = color;
         properties.CandyCountNeeded = 3;
-        properties.ScoreFor3Stars = 400;
+        properties.ScoreFor3Stars = 360;
         properties.MAX_ComboCount = 3;
         properties.MAX_BounceCount = 2;
         properties.bounceUnlimited = number % 10 == 0;
@@ -138,9 +139,9 @@ static class SceneLevels
     {
         const string colors = "YRGOP";
         int candy = colors.IndexOf (char.ToUpperInvariant (cell));
-        if (cell == '*')
+        if (cell == '*' || cell == '~')
         {
-            candy = (int)properties.CandyColorToBeCollected;
+            candy = ((int)properties.CandyColorToBeCollected + (cell == '~' ? 1 : 0)) % 5;
         }
         if (candy >= 0)
         {
@@ -148,7 +149,7 @@ static class SceneLevels
             Box (go, 1f, 1f);
             CandyTags tags = go.AddComponent<CandyTags> ();
             tags.myColor = (CandyTags._COLOR)candy;
-            tags.CANDY_TYPE = char.IsLower (cell) ? CandyTags.TYPE.JB_STRIPED : CandyTags.TYPE.JB_SIMPLE;
+            tags.CANDY_TYPE = char.IsLower (cell) || cell == '~' ? CandyTags.TYPE.JB_STRIPED : CandyTags.TYPE.JB_SIMPLE;
             go.AddComponent<CandyCollisionHandler> ().candyCollected = go.AddComponent<AudioSource> ();
             return;
         }

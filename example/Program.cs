@@ -1,9 +1,10 @@
 // The start: does the engine's part (Scene.cs, Levels.cs), runs the frames, reads one typed command a line
-// and prints the screen after each. Usage: dotnet run --project example [PREFS_FILE] [EASY|NORMAL]
+// and prints the screen after each. Usage: dotnet run --project example [PREFS_FILE] [EASY|NORMAL] [offline]
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using GooglePlayGames;
 using HedgehogTeam.EasyTouch;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -12,6 +13,9 @@ public static class Program
 {
     public static int Main (string[] args)
     {
+        List<string> words = new List<string> (args);
+        PlayGamesPlatform.SignInSucceeds = !words.Remove ("offline");
+        args = words.ToArray ();
         PlayerPrefs.Path = args.Length > 0 ? args[0] : "game.prefs";
         StageManager.GAME_DIFFICULTY difficulty = args.Length > 1 ? (StageManager.GAME_DIFFICULTY)Enum.Parse (typeof (StageManager.GAME_DIFFICULTY), args[1], true) : StageManager.GAME_DIFFICULTY.EASY;
         Debug.Echo = true;
@@ -100,8 +104,11 @@ public static class Program
             case "ad":
                 Advertisement.NextResult = (ShowResult)Enum.Parse (typeof (ShowResult), what, true);
                 return null;
+            case "signin" when what == "ok" || what == "fail":
+                PlayGamesPlatform.SignInSucceeds = what == "ok";
+                return null;
         }
-        return "commands: click NAME, toggle NAME, hold left|right|escape N, touch MoveLeft|MoveRight N, wait SECONDS, notification, friend gives|asks NAME, ad finished|skipped|failed";
+        return "commands: click NAME, toggle NAME, hold left|right|escape N, touch MoveLeft|MoveRight N, wait SECONDS, notification, friend gives|asks NAME, ad finished|skipped|failed, signin ok|fail";
     }
 
     static IEnumerable<Transform> Panels ()
@@ -147,7 +154,7 @@ public static class Program
         return null;
     }
 
-    /// <summary>The shown panels with their labels, buttons and toggles, then the rocket, level and lives.</summary>
+    /// <summary>The shown panels with their labels, buttons and toggles, then the rocket, level, lives, music and sky.</summary>
     public static string Screen ()
     {
         StringBuilder screen = new StringBuilder ();
@@ -166,6 +173,12 @@ public static class Program
                 GameController.birdScript.myColor, GameController.rocketController.rocketThrust, master.playerState));
         }
         screen.Append ("level " + master.CurrentLevel + " " + master.GAMEMODE + ", lives " + GUIManager.Instance.livesManager.Lives + ", gems " + master.stageManager.AllLevelsData.GemsCount);
+        screen.Append (", music " + (AudioManager.Instance.MainMenu.isPlaying ? "menu" : AudioManager.Instance.InGame.isPlaying ? "in-game" : "none"));
+        GameObject sky = GameObject.Find ("Sky");
+        if (sky != null)
+        {
+            screen.Append (string.Format (CultureInfo.InvariantCulture, ", sky offset {0:F2}", sky.GetComponent<Renderer> ().material.GetTextureOffset ("_MainTex").y));
+        }
         return screen.ToString ();
     }
 

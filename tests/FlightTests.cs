@@ -70,7 +70,7 @@ public class FlightTests
     {
         Play.FlyLevel (1);
         SpriteRenderer glider = GameController.birdScript.gliderRenderer;
-        Assert.Contains ("scoreLabelInGame: 100 | candyCountLabel: 1/3 | CandyCountBar=0.33 CandyProgressBar=0.25", At (0, -2));
+        Assert.Contains ("scoreLabelInGame: 100 | candyCountLabel: 1/3 | CandyCountBar=0.33 CandyProgressBar=0.28", At (0, -2));
         Assert.Contains ("scoreLabelInGame: 110 | candyCountLabel: 1/3", At (-2, -2));
         Assert.Equal (new Color (1, 0.5f, 0, 1), glider.color);
         Gm.MyGameController.AllLevels[1].GetComponentsInChildren<CandyCollisionHandler> ().First (c => c.transform.position.y == 2).TypeMultiplier = 2;
@@ -79,11 +79,11 @@ public class FlightTests
         Assert.Equal (Color.green, glider.color);
     }
 
-    [Fact] // Stars show at 50, 75 and 95 % of ScoreFor3Stars (400).
+    [Fact] // Stars show at 50, 75 and 95 % of ScoreFor3Stars (360).
     public void Stars ()
     {
         Play.FlyLevel (1);
-        int[] score = { 199, 200, 299, 300, 379, 380, 0 }, stars = { 0, 1, 1, 2, 2, 3, 0 };
+        int[] score = { 179, 180, 269, 270, 341, 342, 0 }, stars = { 0, 1, 1, 2, 2, 3, 0 };
         for (int i = 0; i < score.Length; i++)
         {
             Gm.Score = score[i];
@@ -124,9 +124,9 @@ public class FlightTests
     public void Hazards ()
     {
         Play.FlyLevel (3);
-        Assert.Contains ("candyCountLabel: -2/3", At (2, -2));
+        Assert.Contains ("candyCountLabel: -2/3", At (-1, -2));
         BombHazard[] bombs = Gm.MyGameController.AllLevels[3].GetComponentsInChildren<BombHazard> ();
-        At (-1, -2, 1);
+        At (2, -2, 1);
         float v = Rc.steerValue;
         Assert.InRange (v, -0.5f, -0.45f);
         At (-2, 0, 1);

@@ -13,7 +13,7 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        // Set by the host (the viewer's part): how the next video ends.
+        // Set by the host (the viewer's part): how every later video ends, until set again.
         public static ShowResult NextResult = ShowResult.Finished;
 
         // The placements shown, in order.

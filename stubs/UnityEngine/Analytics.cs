@@ -1,4 +1,4 @@
-// Stand-in for the engine's analytics service (UnityEngine.Analytics): records the events sent.
+// Stand-in for the engine's analytics service (UnityEngine.Analytics): records and prints the events sent, with their data.
 using System.Collections.Generic;
 
 namespace UnityEngine.Analytics
@@ -12,6 +12,7 @@ namespace UnityEngine.Analytics
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
             Events.Add(customEventName);
+            Debug.Log("Analytics " + customEventName + " " + string.Join(", ", eventData));
             return AnalyticsResult.Ok;
         }
     }
