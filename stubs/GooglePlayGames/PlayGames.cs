@@ -133,7 +133,7 @@ namespace GooglePlayGames
     public class PlayGamesPlatform : ISocialPlatform, ILocalUser
     {
         /// <summary>
-        /// Whether the next sign-in succeeds; the host or a test may set it.
+        /// Whether every later sign-in succeeds, until set again; the host or a test may set it.
         /// </summary>
         public static bool SignInSucceeds = true;
         public static bool DebugLogEnabled;
