@@ -27,7 +27,8 @@ public class BombHazard : MonoBehaviour
             GameController.rocketController.steerValue -= .5f;
         }
 
-        StartCoroutine(DestroyBomb());
+        // The level's controller runs the destroy, since this object's own coroutines stop with it.
+        Singleton<GameMaster>.Instance.MyGameController.StartCoroutine(DestroyBomb());
         gameObject.SetActive(false);
     }
 

@@ -279,14 +279,14 @@ public class GUIManager : Singleton<GUIManager> {
                 break;
             case GameMaster.GUIState.NEXTLEVEL:
                 GameMaster.Instance.CurrentLevel++;
-                if (GameMaster.Instance.CurrentLevel > GameMaster.Instance.TotalLevels)
-                {
-                    HideAllAndShow (SoonPanel);
-                }
                 KUtils.ResetTotalAttemptOnCurrentLevel ();
                 GameMaster.Instance.stageManager.SaveProgressToPrefs ();
                 CandiesNeededLabel.text = string.Empty;
                 ShowLevels ();
+                if (GameMaster.Instance.CurrentLevel > GameMaster.Instance.TotalLevels)
+                {
+                    HideAllAndShow (SoonPanel);
+                }
                 Application.LoadLevel ("MainMenu");
                 break;
             case GameMaster.GUIState.WON:

@@ -41,7 +41,12 @@ public class GameController : MonoBehaviour {
 
 		startTime = Time.time;
         // Setting Score and CandyCount goes through the GameMaster setters, which index AllLevels
-        // by CurrentLevel, so CurrentLevel must already point at a valid level here.
+        // by CurrentLevel, so CurrentLevel must already point at a valid level here; marathon
+        // picks its random level now, so the thrust below and LOAD read the level played.
+        if (Singleton<GameMaster>.Instance.GAMEMODE == GameMaster.GameMode.MARATHON)
+        {
+            Singleton<GameMaster>.Instance.CurrentLevel = KUtils.FindRandomLevelToLoad();
+        }
         Singleton<GameMaster>.Instance.birdDistance = 0;
         Singleton<GameMaster>.Instance.Score = 0;
         Singleton<GameMaster>.Instance.CandyCount = 0;
@@ -91,8 +96,6 @@ public class GameController : MonoBehaviour {
         switch(Singleton<GameMaster>.Instance.playerState)
         {
             case GameMaster.PlayerState.LOAD:
-                // LOAD reads LevelProperties from AllLevels[CurrentLevel], so in marathon this is
-                // the previous level's properties until ActivateCurrentLevel picks a random one.
                 LevelProperties LP = Singleton<GameMaster>.Instance.MyGameController.AllLevels[Singleton<GameMaster>.Instance.CurrentLevel].GetComponent<LevelProperties>();
                 if (LP.AlienBoss != null)
                 {
@@ -210,9 +213,8 @@ public class GameController : MonoBehaviour {
         }
         else if (Singleton<GameMaster>.Instance.GAMEMODE == GameMaster.GameMode.MARATHON)
         {
-            // Marathon replaces CurrentLevel with a random level, and hides the finish marker so
-            // the run continues past it.
-            Singleton<GameMaster>.Instance.CurrentLevel = KUtils.FindRandomLevelToLoad();
+            // Marathon hides the finish marker of the random level picked in OnEnable so the run
+            // continues past it.
             AllLevels[Singleton<GameMaster>.Instance.CurrentLevel].SetActive(true);
             AllLevels[Singleton<GameMaster>.Instance.CurrentLevel].transform.FindChild("Finish").FindChild("Quad").GetComponent<Renderer>().enabled = false;
             Singleton<GameMaster>.Instance.SetPlayerState(GameMaster.PlayerState.FLYING);

@@ -132,6 +132,8 @@ public class FlightTests
         At (-2, 0, 1);
         Assert.InRange (Rc.steerValue - v, 0.45f, 0.55f);
         Assert.All (bombs, b => Assert.False (b.gameObject.activeSelf));
+        Engine.RunSeconds (1.1f);
+        Assert.All (bombs, b => Assert.True (b == null));
     }
 
     [Fact] // Job 10: sharp object: crash, a life lost, retry panel after 1 s; Retry reloads.

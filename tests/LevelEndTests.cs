@@ -111,7 +111,7 @@ public class LevelEndTests
         Assert.False (Sm.IsUnlocked (2));
     }
 
-    // Job 14: Next shows the levels list for the next level; a video past level 5.
+    // Job 14: Next shows the levels list for the next level; a video past level 5; after the last level, coming soon.
     [Fact]
     public void NextLevel ()
     {
@@ -123,6 +123,9 @@ public class LevelEndTests
         Win (7);
         Play.Do ("click Next");
         Assert.Equal ("videoLevelClear", Advertisement.Shown[ads]);
+        Play.FlyLevel (60);
+        Assert.Contains ("[SoonPanel]", Play.Do ("wait 10", "click Next"));
+        Assert.Contains ("[MissionPanel]", Play.Do ("click MainMenu", "click Marathon", "click Stage1"));
     }
 
     // Job 15: Pause or Escape freeze the flight; Resume goes back to the HUD; Levels, MainMenu.

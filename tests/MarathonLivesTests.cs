@@ -38,9 +38,10 @@ public class MarathonLivesTests
         string s = Play.Do ("click Stage1", "click OK", "wait 1");
         Assert.Contains ("heightLabelInGame: " + M.birdDistance + " m", s);
         Assert.True (M.birdDistance > 40 && M.CurrentLevel <= 20 && !Marker);
+        float thrust = M.CurrentLevel <= 5 ? 0.52f : 0.62f;
         Hit ("Finish");
         Assert.True (GameController.Bird.transform.position.y < -6.5 && !Marker);
-        Assert.Equal (0.52f, R.rocketThrust, 3);
+        Assert.Equal (thrust, R.rocketThrust, 3);
         while (!Level.GetComponentsInChildren<Transform> ().Any (t => t.tag == "Death"))
         {
             Hit ("Finish");
@@ -62,10 +63,12 @@ public class MarathonLivesTests
         Assert.Contains ("[InfoMarathonPanel]", Play.Do ("click Stage2"));
         Assert.Contains ("[InfoMarathonPanel]", Play.Do ("click OK", "click Stage3"));
         Marathon (15, StageManager.GAME_DIFFICULTY.NORMAL);
-        Play.Do ("click Stage3", "click OK");
+        string s = Play.Do ("click Back", "click Play", "click OK", "click Level20", "click Back", "click Marathon", "click Stage3", "click OK");
         Assert.InRange (M.CurrentLevel, 41, 60);
+        LevelProperties lp = Level.GetComponent<LevelProperties> ();
+        Assert.Contains ("candyComboTexture=" + lp.CandyColorToBeCollected + (lp.bounceUnlimited ? " BounceGrid" : " Cherry(Clone) Cherry(Clone)") + " candyCollectionHUDText", s);
         Hit ("Finish");
-        Assert.Equal (0.51f, R.rocketThrust, 3);
+        Assert.Equal (0.61f, R.rocketThrust, 3);
         R.rocketThrust = 1.195f;
         Hit ("Finish");
         Assert.Equal (1.2f, R.rocketThrust, 3);

@@ -33,7 +33,7 @@ public static class Play
         return Program.Screen ();
     }
 
-    /// <summary>From a fresh start to level 1 in flight.</summary>
+    /// <summary>From a fresh start to the level in flight.</summary>
     public static void FlyLevel (int level)
     {
         Start ();
@@ -42,6 +42,11 @@ public static class Play
         {
             stages.AllLevelsData.levels[i].unlocked = true;
         }
-        Do ("click Close", "click Play", "click OK", "click Level" + level, "click OK");
+        Do ("click Close", "click Play", "click OK");
+        for (int page = 1; page <= (level - 1) / StageManager.LevelsPerStage; page++)
+        {
+            Do ("click Next");
+        }
+        Do ("click Level" + level, "click OK");
     }
 }
