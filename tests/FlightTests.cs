@@ -25,7 +25,7 @@ public class FlightTests
         }
     }
 
-    [Fact] // Job 5: locked refused; no lives: popup, get-lives panel; else loading, mission, OK flies.
+    [Fact] // Locked refused; no lives: popup, get-lives panel; else loading, mission, OK flies.
     public void StartLevel ()
     {
         Play.Start ();
@@ -46,7 +46,7 @@ public class FlightTests
         Assert.InRange (B.position.y, -6.1f, -5.8f);
     }
 
-    [Fact] // Job 6: keys and touch steer (clamped), ease back, tilt, bounds, sky scroll.
+    [Fact] // Keys and touch steer (clamped), ease back, tilt, bounds, sky scroll.
     public void Steering ()
     {
         Play.FlyLevel (1);
@@ -65,7 +65,7 @@ public class FlightTests
         Assert.Equal (1f, Rc.steerValue);
     }
 
-    [Fact] // Job 7: wanted candy 100×type, count, bar; other colour +10; striped tint; combo bonus, tint.
+    [Fact] // Wanted candy 100×type, count, bar; other colour +10; striped tint; combo bonus, tint.
     public void Candies ()
     {
         Play.FlyLevel (1);
@@ -91,7 +91,7 @@ public class FlightTests
         }
     }
 
-    [Fact] // Job 8: a wall pushes steer 1, uses a cherry, costs 2 candies, resets the combo.
+    [Fact] // A wall pushes steer 1, uses a cherry, costs 2 candies, resets the combo.
     public void Bounce ()
     {
         Play.FlyLevel (2);
@@ -120,7 +120,7 @@ public class FlightTests
         Assert.StartsWith ("Ran out of Red Bounce Cherries", Gui.levelFailInfo.text);
     }
 
-    [Fact] // Job 9: a hazard costs its Damage in candies; bombs push ±0.5 and vanish.
+    [Fact] // A hazard costs its Damage in candies; bombs push ±0.5 and vanish.
     public void Hazards ()
     {
         Play.FlyLevel (3);
@@ -136,7 +136,7 @@ public class FlightTests
         Assert.All (bombs, b => Assert.True (b == null));
     }
 
-    [Fact] // Job 10: sharp object: crash, a life lost, retry panel after 1 s; Retry reloads.
+    [Fact] // Sharp object: crash, a life lost, retry panel after 1 s; Retry reloads.
     public void Death ()
     {
         Play.FlyLevel (3);

@@ -21,7 +21,7 @@ public class LevelEndTests
         return Play.Do ("wait 2", "click Close", "wait 10");
     }
 
-    // Job 11: each banana takes 15 from the alien, its bar follows; it dies, the gate passes.
+    // Each banana takes 15 from the alien, its bar follows; it dies, the gate passes.
     [Fact]
     public void AlienDies ()
     {
@@ -37,7 +37,7 @@ public class LevelEndTests
         Assert.Contains ("Level 20 cleared", s);
     }
 
-    // Job 11: the alien shoots only a rocket below it; alive at the gate it loses.
+    // The alien shoots only a rocket below it; alive at the gate it loses.
     [Fact]
     public void AlienShootsOrSurvives ()
     {
@@ -48,7 +48,7 @@ public class LevelEndTests
         Assert.Contains ("Shot down by Alien", Play.Do ("wait 7"));
     }
 
-    // Jobs 11, 13: banana and candy help pause once (kept in prefs); closing resumes.
+    // Banana and candy help pause once (kept in prefs); closing resumes.
     [Fact]
     public void HelpOnce ()
     {
@@ -69,7 +69,7 @@ public class LevelEndTests
         Assert.DoesNotContain ("Ingame", Play.Do ("click Pause", "click Levels", "click Level20", "click OK", "wait 4"));
     }
 
-    // Job 12: mission panel 2 shows the laser colour; it tints the glider; another gate colour loses.
+    // Mission panel 2 shows the laser colour; it tints the glider; another gate colour loses.
     [Fact]
     public void LaserColour ()
     {
@@ -82,7 +82,7 @@ public class LevelEndTests
         Assert.Contains ("Glider color did not match Laser color", Play.Do ("wait 8"));
     }
 
-    // Job 13: won panel, best results kept, next level unlocked, scores sent, cloud save.
+    // Won panel, best results kept, next level unlocked, scores sent, cloud save.
     [Fact]
     public void GateWins ()
     {
@@ -102,7 +102,7 @@ public class LevelEndTests
         Assert.True (Sm.IsUnlocked (2));
     }
 
-    // Job 13: too few candies lose with the counts; nothing unlocked.
+    // Too few candies lose with the counts; nothing unlocked.
     [Fact]
     public void GateTooFew ()
     {
@@ -111,7 +111,7 @@ public class LevelEndTests
         Assert.False (Sm.IsUnlocked (2));
     }
 
-    // Job 14: Next shows the levels list for the next level; a video past level 5; after the last level, coming soon.
+    // Next shows the levels list for the next level; a video past level 5; after the last level, coming soon.
     [Fact]
     public void NextLevel ()
     {
@@ -128,7 +128,7 @@ public class LevelEndTests
         Assert.Contains ("[MissionPanel]", Play.Do ("click MainMenu", "click Marathon", "click Stage1"));
     }
 
-    // Job 15: Pause or Escape freeze the flight; Resume goes back to the HUD; Levels, MainMenu.
+    // Pause or Escape freeze the flight; Resume goes back to the HUD; Levels, MainMenu.
     [Fact]
     public void PauseResume ()
     {
@@ -144,7 +144,7 @@ public class LevelEndTests
         Assert.Equal (1f, Time.timeScale);
     }
 
-    // Job 22: the level 2 saw moves in x, the level 3 blade turns.
+    // The level 2 saw moves in x, the level 3 blade turns.
     [Fact]
     public void ObstaclesMove ()
     {

@@ -6,7 +6,7 @@ public class MenuTests
 {
     static StageManager Stages => GameMaster.Instance.stageManager;
 
-    // Issue 2 item 7, job 4: unlocks, stars, gems kept to the next launch and shown.
+    // Unlocks, stars, gems kept to the next launch and shown.
     [Fact]
     public void ProgressKept ()
     {
@@ -41,7 +41,7 @@ public class MenuTests
         Assert.Equal (61, Stages.AllLevelsData.numberOfLevels);
     }
 
-    // Job 1: story on the first launch only, menu music, launch event.
+    // Story on the first launch only, menu music, launch event.
     [Fact]
     public void Launch ()
     {
@@ -56,7 +56,7 @@ public class MenuTests
         Assert.DoesNotContain ("[StoryPanel]", s);
     }
 
-    // Job 2: story, intel and help panels open and close from their buttons.
+    // Story, intel and help panels open and close from their buttons.
     [Fact]
     public void Panels ()
     {
@@ -73,7 +73,7 @@ public class MenuTests
         Assert.DoesNotContain ("[HelpPanel]", Play.Do ("click OK"));
     }
 
-    // Job 3: toggles kept in prefs to the next launch; music stops and comes back.
+    // Toggles kept in prefs to the next launch; music stops and comes back.
     [Fact]
     public void Settings ()
     {
@@ -92,7 +92,7 @@ public class MenuTests
         Assert.Contains ("[ ]AudioToggle [ ]MusicToggle", Play.Do ("click Settings"));
     }
 
-    // Job 4: lives FULL or n/max, time to next life; stages 1..3 by Next/Previous.
+    // Lives FULL or n/max, time to next life; stages 1..3 by Next/Previous.
     [Fact]
     public void LevelsList ()
     {
@@ -108,7 +108,7 @@ public class MenuTests
         Assert.Contains ("(Back) Level1 Level2 ", s);
     }
 
-    // Job 15: Escape quits only from the main menu; Escape and Back leave the levels list.
+    // Escape quits only from the main menu; Escape and Back leave the levels list.
     [Fact]
     public void Escape ()
     {
@@ -122,7 +122,7 @@ public class MenuTests
         Assert.True (Application.HasQuit);
     }
 
-    // Job 21: rate us prints the store URL; Gems opens the purchase panel, Close shuts it.
+    // Rate us prints the store URL; Gems opens the purchase panel, Close shuts it.
     [Fact]
     public void RateAndGems ()
     {

@@ -12,7 +12,7 @@ public class SocialTests
     static SPFacebook FB => SA.Pattern.Singleton<SPFacebook>.instance;
     static LevelData[] Levels => GameMaster.Instance.stageManager.AllLevelsData.levels;
 
-    // Job 19: signed in at start, button hidden, achievements shown; no cloud save: first load done.
+    // Signed in at start, button hidden, achievements shown; no cloud save: first load done.
     [Fact]
     public void PlayGamesSignsInAtStart ()
     {
@@ -68,7 +68,7 @@ public class SocialTests
         Assert.Equal (5, Levels[2].score);
     }
 
-    // Job 20: inbox needs login; accept a life, answer an ask, new-mail mark.
+    // Inbox needs login; accept a life, answer an ask, new-mail mark.
     [Fact]
     public void FacebookInbox ()
     {
