@@ -240,24 +240,24 @@ public class GameController : MonoBehaviour {
     string GetCandyLevelColorString(CandyTags._COLOR CandyColorToBeCollected)
     {
         string candyLevelString = string.Empty;
-        switch ((int)CandyColorToBeCollected)
+        switch (CandyColorToBeCollected)
         {
-            case (int)CandyTags._COLOR.P_ANYCOLOR:
+            case CandyTags._COLOR.P_ANYCOLOR:
                 candyLevelString = string.Empty;
                 break;
-            case (int)CandyTags._COLOR.P_GREEN:
+            case CandyTags._COLOR.P_GREEN:
                 candyLevelString = "Green";
                 break;
-            case (int)CandyTags._COLOR.P_ORANGE:
+            case CandyTags._COLOR.P_ORANGE:
                 candyLevelString = "Orange";
                 break;
-            case (int)CandyTags._COLOR.P_PURPLE:
+            case CandyTags._COLOR.P_PURPLE:
                 candyLevelString = "Purple";
                 break;
-            case (int)CandyTags._COLOR.P_RED:
+            case CandyTags._COLOR.P_RED:
                 candyLevelString = "Red";
                 break;
-            case (int)CandyTags._COLOR.P_YELLOW:
+            case CandyTags._COLOR.P_YELLOW:
                 candyLevelString = "Yellow";
                 break;
         }
