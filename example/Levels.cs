@@ -141,7 +141,7 @@ static class SceneLevels
         int candy = colors.IndexOf (char.ToUpperInvariant (cell));
         if (cell == '*' || cell == '~')
         {
-            candy = ((int)properties.CandyColorToBeCollected + (cell == '~' ? 1 : 0)) % 5;
+            candy = ((int)properties.CandyColorToBeCollected + (cell == '~' ? 1 : 0)) % colors.Length;
         }
         if (candy >= 0)
         {

@@ -93,13 +93,12 @@ public static class Program
                 Engine.Step (1);
                 return clicked ? null : "no notification scheduled";
             case "friend":
-                string[] friend = line.Split (new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
-                if (friend.Length < 3 || (what != "gives" && what != "asks"))
+                if (words.Length < 3 || (what != "gives" && what != "asks"))
                 {
                     return "friend gives NAME | friend asks NAME";
                 }
                 bool gives = what == "gives";
-                SA.Pattern.Singleton<SA.Social.SPFacebook>.instance.QueueFriendRequest (friend[2], gives ? FacebookServices.LifeSent : FacebookServices.LifeAsked, gives ? "sent you a life" : "asks you for a life");
+                SA.Pattern.Singleton<SA.Social.SPFacebook>.instance.QueueFriendRequest (words[2], gives ? FacebookServices.LifeSent : FacebookServices.LifeAsked, gives ? "sent you a life" : "asks you for a life");
                 return null;
             case "ad":
                 Advertisement.NextResult = (ShowResult)Enum.Parse (typeof (ShowResult), what, true);

@@ -138,7 +138,7 @@ namespace DG.Tweening
                 case Ease.Linear:
                     return t;
                 case Ease.InSine:
-                    return 1f - Mathf.Cos(t * (float)Math.PI / 2f);
+                    return 1f - Mathf.Cos(t * Mathf.PI / 2f);
                 case Ease.InBounce:
                     return 1f - OutBounce(1f - t);
                 default:
